@@ -217,8 +217,8 @@ namespace BmsTester
                          };
             data[4] = cal.CRC_Calc(datacrc);
             //write data
-            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, out statusR);
-            FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, data, out statusR);
+            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref statusR);
+            FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, data, ref statusR);
             tbLog.AppendText(display);
 
             for (i = 0; i < data.Length; i++)
@@ -491,7 +491,7 @@ namespace BmsTester
             if (!AN49503Cmd[i].write)
             {
                 tempData = new Byte[AN49503Cmd[i].readSize * 2 + 1];
-                FtdiSpiBus.SPI_Read1(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, AN49503Cmd[i].readSize, out tempData, out statusOUT404);
+                FtdiSpiBus.SPI_Read1(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, AN49503Cmd[i].readSize, ref tempData, ref statusOUT404);
 
                 for (j1 = 0; j1 < (AN49503Cmd[i].readSize * 2 - 1); j1 = j1 + 2)
                 {
@@ -503,7 +503,7 @@ namespace BmsTester
             }
             else
             {
-                FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, out statusOUT404);
+                FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, ref statusOUT404);
 
             }
 
@@ -530,9 +530,9 @@ namespace BmsTester
 
 
             if (((statusOUT404 & 16) == 0) && AN49503Cmd[i].cStandby)
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, true, out statusOUT404);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, true, ref statusOUT404);
             else if (((statusOUT404 | (239)) == 255) && (!AN49503Cmd[i].cStandby))
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, false, out statusOUT404);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, false, ref statusOUT404);
 
             if (!AN49503Cmd[i].write)
             {
@@ -647,7 +647,7 @@ namespace BmsTester
 
                     tbLog.AppendText("(CRC)\n");
 
-                    statusRW = FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, command, out statusR);
+                    statusRW = FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, command, ref statusR);
                     tbLog.AppendText("\n");
 
                 }
@@ -682,7 +682,7 @@ namespace BmsTester
 
                     tbLog.AppendText("(CRC)\n");
 
-                    statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, command, readS, out dataReadout, out statusR);
+                    statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, command, readS, ref dataReadout, ref statusR);
 
                     status_print(statusRW);
 
@@ -722,7 +722,7 @@ namespace BmsTester
 
                     tbLog.AppendText("(CRC)\n");
 
-                    statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, command, readS, out dataReadout, out statusR);
+                    statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, command, readS, ref dataReadout, ref statusR);
 
                     status_print(statusRW);
                     tbLog.AppendText("\n");
@@ -988,7 +988,7 @@ namespace BmsTester
         {
             byte statusGPIO = 0;
 
-            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, out statusGPIO);
+            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref statusGPIO);
 
             tbLog.AppendText("\n--------------------------------------------\n");
             if ((statusGPIO & 1) != 1)

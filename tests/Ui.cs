@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using BmsTester;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BmsTester.Tests
+{
+    // Runs each test on one STA thread with a shown Form1, built as Program.Main builds it
+    static class Ui
+    {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            Thread thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        public static void Run(Action<Form1> test, bool initialize = true)
+        {
+            Exception error = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            work.Add(() =>
+            {
+                Form1 form = null;
+                try
+                {
+                    form = new Form1();
+                    if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
+                        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    form.Show();
+                    Application.DoEvents();
+                    if (initialize)
+                        form.Press("btnInitial1");
+                    test(form);
+                }
+                catch (Exception e) { error = e; }
+                finally
+                {
+                    if (form != null) form.Dispose();
+                    done.Set();
+                }
+            });
+            done.Wait();
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        public static T Get<T>(this Form1 form, string name)
+        {
+            return (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+        }
+
+        public static void Press(this Form1 form, string button)
+        {
+            form.Get<Button>(button).PerformClick();
+            Application.DoEvents();
+        }
+
+        public static void Set(this Form1 form, string box, string text)
+        {
+            form.Get<TextBox>(box).Text = text;
+        }
+
+        public static string Box(this Form1 form, string box)
+        {
+            return form.Get<TextBox>(box).Text;
+        }
+
+        public static string Log(this Form1 form)
+        {
+            return form.Box("tbLog");
+        }
+
+        public static void WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed > TimeSpan.FromSeconds(60)) throw new TimeoutException();
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+    }
+}
