@@ -11,20 +11,16 @@ namespace BmsTester.Tests
         [Fact]
         public void StartOpensTheDeviceAndListsTheSettingFilesOfTheWorkingDirectory()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            string before = Directory.GetCurrentDirectory();
-            File.WriteAllText(Path.Combine(dir, "cells.scw"), "");
-            File.WriteAllText(Path.Combine(dir, "notes.txt"), "");
-            Directory.SetCurrentDirectory(dir);
-            try
+            Ui.InDirectory(dir =>
             {
+                File.WriteAllText(Path.Combine(dir, "cells.scw"), "");
+                File.WriteAllText(Path.Combine(dir, "notes.txt"), "");
                 Ui.Run(form =>
                 {
                     Assert.StartsWith("FTDI Device Open OK!", form.Log());
                     Assert.Equal(new[] { "cells" }, form.Get<ListBox>("listBox1").Items.Cast<string>());
                 }, initialize: false);
-            }
-            finally { Directory.SetCurrentDirectory(before); }
+            });
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -51,6 +52,16 @@ namespace BmsTester.Tests
             });
             done.Wait();
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        // Runs body with a new empty folder as the working directory
+        public static void InDirectory(Action<string> body)
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string before = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try { body(dir); }
+            finally { Directory.SetCurrentDirectory(before); }
         }
 
         public static T Get<T>(this Form1 form, string name)

@@ -297,7 +297,7 @@ namespace BmsTester
             char[] delim1 = { ' ', ',', ':', '\t' };
             String strDir = Convert.ToString(Directory.GetCurrentDirectory());
             String fileName;
-            String strTestType = "\\";
+            String strTestType = Path.DirectorySeparatorChar.ToString();
 
             fileName = strDir + strTestType + this.listBox1.SelectedItem.ToString() + ".scw";
             String[] dataGot = File.ReadAllLines(fileName);
