@@ -77,6 +77,7 @@ namespace BmsTester
                     rbWrite1.Checked = true;
                 }
                 else rbRead1.Checked = true;
+                nudDevAddress1.Value = Convert.ToInt16(inputData[Convert.ToInt16(word[1]) - 1].s_deviceAddr);
 
                 if (inputData[Convert.ToInt16(word[1]) - 1].b_Standby)
                 {
