@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -88,6 +90,35 @@ namespace BmsTester.Tests
         public static string Log(this Form1 form)
         {
             return form.Box("tbLog");
+        }
+
+        // Sets the current command, fills in its CRC and sends it
+        public static string Send(this Form1 form, bool write, int device, string register, string value)
+        {
+            form.Get<RadioButton>(write ? "rbWrite1" : "rbRead1").Checked = true;
+            form.Get<NumericUpDown>("nudDevAddress1").Value = device;
+            form.Set("tbRegAddr1", register);
+            form.Set(write ? "tbDataWrite1" : "tbReadSize1", value);
+            form.Press("btnDataCRC1");
+            form.Press("btnSend");
+            return form.Log();
+        }
+
+        // Answers the next file dialog from inside its modal loop with this file name
+        public static void AnswerFileDialog(string path)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => !(f is Form1)).ToList())
+                {
+                    timer.Dispose();
+                    List<Control> controls = dialog.Controls.Cast<Control>().ToList();
+                    controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                    controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                }
+            };
+            timer.Start();
         }
 
         public static void WaitFor(Func<bool> condition)
