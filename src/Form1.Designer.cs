@@ -260,9 +260,9 @@ namespace BmsTester
             this.nudCommand.Size = new System.Drawing.Size(60, 20);
             this.nudCommand.ValueChanged += new System.EventHandler(this.nudCommand_ValueChanged);
             // lblData
-            this.lblData.Location = new System.Drawing.Point(190, 12);
-            this.lblData.Size = new System.Drawing.Size(160, 20);
-            this.lblData.Text = "(values in hex)";
+            this.lblData.Location = new System.Drawing.Point(185, 12);
+            this.lblData.Size = new System.Drawing.Size(175, 20);
+            this.lblData.Text = "Register, data, CRC in hex";
             // lblRemark
             this.lblRemark.Location = new System.Drawing.Point(10, 40);
             this.lblRemark.Size = new System.Drawing.Size(100, 20);
