@@ -92,15 +92,21 @@ namespace FTD2XX_NET
                     case 0x81: answers.Enqueue(ReadLowPins()); break;
                     case 0x8A: case 0x97: case 0x8D: case 0x85: break;
                     case 0x10:
-                        for (int n = data[i] + 256 * data[i + 1] + 1, k = 0; k < n; k++)
-                            ToIC(data[i + 2 + k]);
-                        i += 2 + (uint)(data[i] + 256 * data[i + 1] + 1);
-                        break;
+                        {
+                            uint length = data[i] + 256u * data[i + 1] + 1;
+                            for (uint k = 0; k < length; k++)
+                                ToIC(data[i + 2 + k]);
+                            i += 2 + length;
+                            break;
+                        }
                     case 0x24:
-                        for (int n = data[i] + 256 * data[i + 1] + 1, k = 0; k < n; k++)
-                            answers.Enqueue(reply.Count > 0 ? reply.Dequeue() : (byte)0x00);
-                        i += 2;
-                        break;
+                        {
+                            uint length = data[i] + 256u * data[i + 1] + 1;
+                            for (uint k = 0; k < length; k++)
+                                answers.Enqueue(reply.Count > 0 ? reply.Dequeue() : (byte)0x00);
+                            i += 2;
+                            break;
+                        }
                     default: answers.Enqueue(0xFA); answers.Enqueue(op); break;
                 }
             }
