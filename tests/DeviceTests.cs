@@ -113,21 +113,26 @@ namespace BmsTester.Tests
             });
         }
 
+        // With two devices, writes the registers, presses the button and gives the log of each device
+        static string[] TwoDevices(Form1 form, string button, params (int device, string register, string value)[] writes)
+        {
+            form.Set("tbttlDev", "2");
+            foreach (var write in writes)
+                form.Send(true, write.device, write.register, write.value);
+            form.Press("btnClrLog");
+            form.Press(button);
+            string log = form.Log();
+            int second = log.IndexOf("Device 2 :");
+            return new[] { log.Substring(0, second), log.Substring(second) };
+        }
+
         [Fact]
         public void ReadResultShowsTheCellVoltagesOfEachDevice()
         {
             Ui.Run(form =>
             {
-                form.Set("tbttlDev", "2");
-                form.Send(true, 1, "12", "0CCD");
-                form.Send(true, 1, "1B", "0000");
-                form.Send(true, 2, "12", "1000");
-                form.Send(true, 2, "13", "3000");
-                form.Press("btnClrLog");
-                form.Press("btnReadResult");
-                string log = form.Log();
-                string first = log.Substring(log.IndexOf("Device 1 :"), log.IndexOf("Device 2 :") - log.IndexOf("Device 1 :"));
-                string second = log.Substring(log.IndexOf("Device 2 :"));
+                string[] log = TwoDevices(form, "btnReadResult", (1, "12", "0CCD"), (1, "1B", "0000"), (2, "12", "1000"), (2, "13", "3000"));
+                string first = log[0], second = log[1];
                 Assert.Contains("Cell voltage 1 ( 3.500V )\n", first);
                 Assert.Contains("Cell voltage 10 ( 2.500V )\n", first);
                 Assert.Contains("Cell voltage 1 ( 3.750V )\nCell voltage 2 ( 1.250V )\n", second);
@@ -139,16 +144,8 @@ namespace BmsTester.Tests
         {
             Ui.Run(form =>
             {
-                form.Set("tbttlDev", "2");
-                form.Send(true, 1, "10", "1072");
-                form.Send(true, 1, "11", "0080");
-                form.Send(true, 2, "10", "0008");
-                form.Send(true, 2, "11", "0040");
-                form.Press("btnClrLog");
-                form.Press("button2");
-                string log = form.Log();
-                string first = log.Substring(log.IndexOf("Device 1 :"), log.IndexOf("Device 2 :") - log.IndexOf("Device 1 :"));
-                string second = log.Substring(log.IndexOf("Device 2 :"));
+                string[] log = TwoDevices(form, "button2", (1, "10", "1072"), (1, "11", "0080"), (2, "10", "0008"), (2, "11", "0040"));
+                string first = log[0], second = log[1];
                 Assert.Contains("Register 10 = 0x1072\nRegister 11 = 0x0080\nMUX_FAIL = 1 \nPreamble = 1 (Error) \nPeriod = 1 (Error) \n"
                     + "Daisy Chain CRC Error = 1 (Error) \nTEST Pin = LO (Normal) \nSPI Error = 1 (Error) \nOV Detection = 1 (Error) \nUV Detection = 0 (Normal) \n", first);
                 Assert.Contains("MUX_FAIL = 0 \nPreamble = 0 (Normal) \nPeriod = 0 (Normal) \nDaisy Chain CRC Error = 0 (Normal) \n"
