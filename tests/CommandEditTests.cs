@@ -117,12 +117,12 @@ namespace BmsTester.Tests
         {
             Ui.Run(form =>
             {
-                Button send = form.Get<Button>("btnSend");
-                Raise(send, "OnMouseHover", EventArgs.Empty);
-                Assert.Equal("Send current command.", form.Get<Label>("lblHover").Text);
+                Button watchdog = form.Get<Button>("btnWDON");
+                Raise(watchdog, "OnMouseHover", EventArgs.Empty);
+                Assert.Equal("Set Watchdog Timer ON", form.Get<Label>("lblHover").Text);
                 Raise(form.Get<ListBox>("listBox1"), "OnMouseHover", EventArgs.Empty);
                 Assert.StartsWith("Click Enter key", form.Get<Label>("lblHover").Text);
-                Raise(send, "OnMouseLeave", EventArgs.Empty);
+                Raise(watchdog, "OnMouseLeave", EventArgs.Empty);
                 Assert.Equal("", form.Get<Label>("lblHover").Text);
                 form.Press("btnClrLog");
                 Assert.Equal("", form.Log());

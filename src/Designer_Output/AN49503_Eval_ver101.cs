@@ -73,7 +73,7 @@ namespace BmsTester
             }
             else if (sender.Equals(this.btnWDON))
             {
-                strHover = "Set Watchdog Timer OFF";
+                strHover = "Set Watchdog Timer ON";
             }
             else if (sender.Equals(this.btnStandby))
             {
