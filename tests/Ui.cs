@@ -37,8 +37,6 @@ namespace BmsTester.Tests
                 try
                 {
                     form = new Form1();
-                    if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
-                        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                     form.Show();
                     Application.DoEvents();
                     if (initialize)
