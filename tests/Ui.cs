@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
-using BmsTester;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 

@@ -185,12 +185,14 @@ namespace FTD2XX_NET
             int device = frame[0] & 0x0F, reg = (frame[1] >> 1) & 0x1F;
             if ((frame[1] & 0x80) == 0)
             {
-                for (int d = device == 0 ? 1 : device; d <= (device == 0 ? 15 : device); d++)
+                int first = device == 0 ? 1 : device, last = device == 0 ? 15 : device;   // 0 = all devices
+                for (int d = first; d <= last; d++)
                     registers[d, reg] = (ushort)(frame[2] << 8 | frame[3]);
                 return;
             }
+            int count = (frame[1] & 0x01) != 0 ? frame[2] + 1 : 1;
             List<byte> data = new List<byte>();
-            for (int r = reg; r < reg + ((frame[1] & 0x01) != 0 ? frame[2] + 1 : 1); r++)
+            for (int r = reg; r < reg + count; r++)
             {
                 ushort value16 = r < 32 ? registers[device, r] : (ushort)0;
                 data.Add((byte)(value16 >> 8));
