@@ -127,14 +127,14 @@ namespace BmsTester.Tests
         }
 
         [Fact]
-        public void ReadResultShowsTheCellVoltagesOfEachDevice()
+        public void ReadResultShowsTheCellAndMonitorVoltagesOfEachDevice()
         {
             Ui.Run(form =>
             {
-                string[] log = TwoDevices(form, "btnReadResult", (1, "12", "0CCD"), (1, "1B", "0000"), (2, "12", "1000"), (2, "13", "3000"));
+                string[] log = TwoDevices(form, "btnReadResult", (1, "12", "0CCD"), (1, "1B", "0000"), (1, "1C", "0CCD"), (2, "12", "1000"), (2, "13", "3000"));
                 string first = log[0], second = log[1];
                 Assert.Contains("Cell voltage 1 ( 3.500V )\n", first);
-                Assert.Contains("Cell voltage 10 ( 2.500V )\n", first);
+                Assert.Contains("Cell voltage 10 ( 2.500V )\nTMONI 1 ( 3.520V )\nTMONI 2 ( 2.520V )\n", first);
                 Assert.Contains("Cell voltage 1 ( 3.750V )\nCell voltage 2 ( 1.250V )\n", second);
             });
         }

@@ -875,7 +875,7 @@ namespace BmsTester
                 manual_Write1(m + 1, 10, 2 + m, false, 0x12, 12, 0, 0, "SPI Command to read result :", ref midd1);
 
                 double v;
-                for (int n = 0; n < 19; n += 2)
+                for (int n = 0; n < 23; n += 2)
                 {
                     short xVoltage;
                     byte p = midd1[n];

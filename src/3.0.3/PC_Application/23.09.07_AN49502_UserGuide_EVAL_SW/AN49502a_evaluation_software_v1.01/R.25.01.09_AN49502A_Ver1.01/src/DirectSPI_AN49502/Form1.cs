@@ -46,7 +46,7 @@ namespace BmsTester{
                 data1 = new byte[4];
                 data1[0] = (byte)(tempDevAddr | 0xE0);  
                 data1[1] = (byte)((HexTo1Byte(regAddr) << 1) | 0xC1);  
-                data1[2] = Convert.ToByte(Convert.ToUInt16(readSize));  
+                data1[2] = Convert.ToByte(Convert.ToUInt16(readSize) - 1);  
                 data1[3] = HexTo1Byte(dataCRC);  
                 Array.Resize(ref data1, 4);
             }
