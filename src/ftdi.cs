@@ -17,6 +17,8 @@ namespace BmsTester
         // Device count and status variable
         public static uint ftdiDeviceCount = 0;
         public static FTD2XX_NET.FTDI.FT_STATUS ftStatus = FTD2XX_NET.FTDI.FT_STATUS.FT_OK;
+        // High byte pins driven as outputs, one more for each pin setGPIOHighByte sets
+        public static byte highDirection = 0x00;
 
         public const byte SPI_BYTE_OUT = 0x10;
         public const byte SPI_BYTE_IN = 0x24;
@@ -317,21 +319,22 @@ namespace BmsTester
 
 
            
+            int start = Environment.TickCount;   // wait at most the 3 s read timeout
             do
             {
                 ftStatus = ftDevice.GetRxBytesAvailable(ref dwNumInputBuffer);
             }
-             while ((dwNumInputBuffer != (dataReadLength * 2 +2)) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
+             while ((dwNumInputBuffer < (dataReadLength * 2 + 2)) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK) && (Environment.TickCount - start < 3000));
             
             // Read out the data from physical USB buffer to PC software
             ftStatus = ftDevice.Read(InputBuffer, dwNumInputBuffer, ref dwNumBytesRead);
-            if (ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
+            if ((ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK) || (dwNumBytesRead < (dataReadLength * 2 + 2)))
             {
                     return 1;
             }
 
-            for (i = 0; i <= (dwNumBytesRead-2); i++)
-                dataReadOut[i]=InputBuffer[i];
+            for (i = 0; i <= (dataReadLength * 2); i++)
+                dataReadOut[i]=InputBuffer[dwNumBytesRead - (dataReadLength * 2 + 2) + i];
 
             preGPIO = InputBuffer[dwNumBytesRead - 1];
             return 0;
@@ -438,20 +441,21 @@ namespace BmsTester
             // Empty out buffer
             dwNumBytesToSend = 0;
 
+            int start = Environment.TickCount;   // wait at most the 3 s read timeout
             do
             {
                 ftStatus = ftDevice.GetRxBytesAvailable(ref dwNumInputBuffer);
             }
-             while ((dwNumInputBuffer != (dataReadLength * 2 + 2)) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
+             while ((dwNumInputBuffer < (dataReadLength * 2 + 2)) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK) && (Environment.TickCount - start < 3000));
             // Read out the data from physical USB buffer to PC software
             ftStatus = ftDevice.Read(InputBuffer, dwNumInputBuffer, ref dwNumBytesRead);
-            if (ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
+            if ((ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK) || (dwNumBytesRead < (dataReadLength * 2 + 2)))
             {
                 return 1;
             }
 
-            for (i = 0; i <= (dwNumBytesRead-2); i++)
-                dataReadOut[i] = InputBuffer[i];
+            for (i = 0; i <= (dataReadLength * 2); i++)
+                dataReadOut[i] = InputBuffer[dwNumBytesRead - (dataReadLength * 2 + 2) + i];
 
             preGPIO = InputBuffer[dwNumBytesRead - 1];
 
@@ -773,6 +777,7 @@ namespace BmsTester
                 OutputBuffer[dwNumBytesToSend++] = 0x82;  //Command to set directly cbus
                 OutputBuffer[dwNumBytesToSend++] = 0x00;
                 OutputBuffer[dwNumBytesToSend++] = 0x00;
+                highDirection = 0x00;
                 ftStatus = ftDevice.Write(OutputBuffer, dwNumBytesToSend, ref dwNumBytesSent);
                 dwNumBytesToSend = 0;
 
@@ -823,7 +828,7 @@ namespace BmsTester
         public static void setGPIOHighByte(FTD2XX_NET.FTDI ftDevice, byte gpioHigh, bool setH)
         {
             dwNumBytesToSend = 0;
-            OutputBuffer[dwNumBytesToSend++] = 0x81;
+            OutputBuffer[dwNumBytesToSend++] = 0x83;
             // Write to USB device, use Ftdichip C# library
             ftStatus = myFtdiDevice.Write(OutputBuffer, dwNumBytesToSend, ref dwNumBytesSent);
             // Empty out buffer
@@ -843,8 +848,9 @@ namespace BmsTester
             if (setH)
                 OutputBuffer[dwNumBytesToSend++] = (byte)(previous | gpioHigh);
             else
-                OutputBuffer[dwNumBytesToSend++] = (byte)(previous & gpioHigh);
-            OutputBuffer[dwNumBytesToSend++] = 0x00;
+                OutputBuffer[dwNumBytesToSend++] = (byte)(previous & (~gpioHigh));
+            highDirection |= gpioHigh;
+            OutputBuffer[dwNumBytesToSend++] = highDirection;
             // Write to USB device, use Ftdichip C# library
             ftStatus = ftDevice.Write(OutputBuffer, dwNumBytesToSend, ref dwNumBytesSent);
             // Empty out buffer
@@ -911,7 +917,7 @@ namespace BmsTester
             {
                 ftStatus = ftDevice.GetRxBytesAvailable(ref dwNumInputBuffer);
             }
-            while ((dwNumInputBuffer != 1) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
+            while ((dwNumInputBuffer == 0) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
             // Read out the data from physical USB buffer to PC software
             ftStatus = ftDevice.Read(InputBuffer, dwNumInputBuffer, ref dwNumBytesRead);
 
@@ -928,7 +934,7 @@ namespace BmsTester
             {
                 ftStatus = ftDevice.GetRxBytesAvailable(ref dwNumInputBuffer);
             }
-            while ((dwNumInputBuffer != 1) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
+            while ((dwNumInputBuffer == 0) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
             // Read out the data from physical USB buffer to PC software
             ftStatus = ftDevice.Read(InputBuffer, dwNumInputBuffer, ref dwNumBytesRead);
 
@@ -959,20 +965,21 @@ namespace BmsTester
             // Empty out buffer
             dwNumBytesToSend = 0;
 
+            int start = Environment.TickCount;   // wait at most the 3 s read timeout
             do
             {
                 ftStatus = ftDevice.GetRxBytesAvailable(ref dwNumInputBuffer);
             }
-             while ((dwNumInputBuffer != (dataReadLength * 2 + 2)) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK));
+             while ((dwNumInputBuffer < (dataReadLength * 2 + 2)) && (ftStatus == FTD2XX_NET.FTDI.FT_STATUS.FT_OK) && (Environment.TickCount - start < 3000));
             // Read out the data from physical USB buffer to PC software
             ftStatus = ftDevice.Read(InputBuffer, dwNumInputBuffer, ref dwNumBytesRead);
-            if (ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
+            if ((ftStatus != FTD2XX_NET.FTDI.FT_STATUS.FT_OK) || (dwNumBytesRead < (dataReadLength * 2 + 2)))
             {
                 return;
             }
 
-            for (int i = 0; i <= (dwNumBytesRead-2); i++)
-                dataReadOut[i] = InputBuffer[i];
+            for (int i = 0; i <= (dataReadLength * 2); i++)
+                dataReadOut[i] = InputBuffer[dwNumBytesRead - (dataReadLength * 2 + 2) + i];
 
             preGPIO = InputBuffer[dwNumBytesRead - 1];
         }
