@@ -70,10 +70,10 @@ namespace BmsTester.Tests
         {
             Ui.Run(form =>
             {
-                form.Set("tbttlDev", "2");
+                form.Set("tbttlDev", "C");
                 form.Press("btnInit00");
-                Assert.Contains("Write 0x0002 to register 0x00\nInitialize the devices address : E0 40 00 02 0E (CRC)\n", form.Log());
-                Assert.Equal("0x0002", Register(form, 2, "00"));
+                Assert.Contains("Write 0x000C to register 0x00\nInitialize the devices address : E0 40 00 0C A6 (CRC)\n", form.Log());
+                Assert.Equal("0x000C", Register(form, 12, "00"));
                 form.Press("btnWDON");
                 Assert.Equal("0x0006", Register(form, 1, "02"));
                 form.Press("btnWDOFF");

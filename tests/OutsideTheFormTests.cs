@@ -14,21 +14,22 @@ namespace BmsTester.Tests
             {
                 Ui.Run(form =>
                 {
-                    File.WriteAllLines(Path.Combine(dir, "seq.scw"), new[] { "date", "write then read", "1 2 1 False False True 0.5",
-                        "False False False True DC 1 1 07 1234 1", "write 0x1234", "False True False False 70 1 1 07 0000 1", "read it back" });
+                    File.WriteAllLines(Path.Combine(dir, "seq.scw"), new[] { "date", "write then read", "1 2 C False False True 0.5",
+                        "False False False True 0F 1 1 07 1234 12", "write 0x1234", "False True False False 0F 1 1 07 0000 12", "read it back" });
                     form.Get<TabControl>("tabControl1").SelectedIndex = 1;
                     Application.DoEvents();
                     Assert.Equal(new[] { "seq" }, form.Get<ListBox>("listBox1").Items.Cast<string>());
                     form.Press("btnLoad");
                     Assert.Equal(2, form.Get<NumericUpDown>("nudCommand").Value);
                     Assert.True(form.Get<RadioButton>("rbRead1").Checked);
-                    Assert.Equal(new[] { "07", "70", "read it back", "write then read" },
+                    Assert.Equal(new[] { "07", "0F", "read it back", "write then read" },
                         new[] { form.Box("tbRegAddr1"), form.Box("tbDataCRC1"), form.Box("tbRemark"), form.Box("tbSetting") });
+                    Assert.Equal(12, form.Get<NumericUpDown>("nudDevAddress1").Value);
                     Assert.True(form.Get<CheckBox>("cbStandby1").Checked);
 
                     form.Press("btnRunComm");
                     Ui.WaitFor(() => form.Log().Contains("Task Completed..."));
-                    Assert.Contains("Command 2 :E1:CE:70:\n\nStart Register: 07\nData Read: \n:1234:\nCRC : AE\n", form.Log());
+                    Assert.Contains("Command 2 :EC:CE:0F:\n\nStart Register: 07\nData Read: \n:1234:\nCRC : AE\n", form.Log());
                 });
             });
         }

@@ -100,7 +100,7 @@ namespace BmsTester.Tests
                 Ui.Run(form =>
                 {
                     form.Set("tbSetting", "two commands");
-                    form.Set("tbttlDev", "2");
+                    form.Set("tbttlDev", "C");
                     form.Set("tbRsense", "0.2");
                     form.Get<RadioButton>("rb1MHz").Checked = true;
                     form.Get<CheckBox>("cbDataLoop").Checked = true;
@@ -108,7 +108,7 @@ namespace BmsTester.Tests
                     form.Set("tbRegAddr1", "07"); form.Set("tbDataWrite1", "1234"); form.Set("tbRemark", "first");
                     form.Press("btnAdd");
                     form.Get<RadioButton>("rbRead1").Checked = true;
-                    form.Get<NumericUpDown>("nudDevAddress1").Value = 2;
+                    form.Get<NumericUpDown>("nudDevAddress1").Value = 12;
                     form.Set("tbRegAddr1", "12"); form.Set("tbReadSize1", "4"); form.Set("tbRemark", "second");
                     Ui.AnswerFileDialog(Path.Combine(dir, "saved.scw"));
                     form.Press("btnSaveSetting");
@@ -117,7 +117,7 @@ namespace BmsTester.Tests
                 {
                     Ui.AnswerFileDialog(Path.Combine(dir, "saved.scw"));
                     form.Press("btnLoadSetting");
-                    Assert.Equal(new[] { "two commands", "2", "0.2", "3" }, new[] { form.Box("tbSetting"), form.Box("tbttlDev"), form.Box("tbRsense"), form.Box("tbDataLoop") });
+                    Assert.Equal(new[] { "two commands", "C", "0.2", "3" }, new[] { form.Box("tbSetting"), form.Box("tbttlDev"), form.Box("tbRsense"), form.Box("tbDataLoop") });
                     Assert.True(form.Get<RadioButton>("rb1MHz").Checked);
                     Assert.True(form.Get<CheckBox>("cbDataLoop").Checked);
                     NumericUpDown command = form.Get<NumericUpDown>("nudCommand");
@@ -125,12 +125,12 @@ namespace BmsTester.Tests
                     Assert.Equal(2, command.Value);
                     Assert.True(form.Get<RadioButton>("rbRead1").Checked);
                     Assert.Equal(new[] { "12", "4", "second" }, new[] { form.Box("tbRegAddr1"), form.Box("tbReadSize1"), form.Box("tbRemark") });
-                    Assert.Equal(2, form.Get<NumericUpDown>("nudDevAddress1").Value);
+                    Assert.Equal(12, form.Get<NumericUpDown>("nudDevAddress1").Value);
                     command.Value = 1;
                     Assert.True(form.Get<RadioButton>("rbWrite1").Checked);
                     Assert.Equal(new[] { "07", "1234", "first" }, new[] { form.Box("tbRegAddr1"), form.Box("tbDataWrite1"), form.Box("tbRemark") });
                     command.Value = 2;
-                    Assert.Equal(2, form.Get<NumericUpDown>("nudDevAddress1").Value);
+                    Assert.Equal(12, form.Get<NumericUpDown>("nudDevAddress1").Value);
                     form.Get<RadioButton>("rb400kHz").Checked = true;
                 });
             });

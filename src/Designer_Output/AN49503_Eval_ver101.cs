@@ -350,7 +350,7 @@ namespace BmsTester
             else
                 this.rbRead1.Checked = true;
 
-            nudDevAddress1.Maximum = (decimal)Convert.ToInt16(Convert.ToByte(tbttlDev.Text));
+            nudDevAddress1.Maximum = (decimal)Convert.ToInt16(HexTo1Byte(tbttlDev.Text));
             nudDevAddress1.Value = Convert.ToInt16(inputData[(Convert.ToInt16(dataGot2[1]) - 1)].s_deviceAddr);
 
             tbRemark.Text = inputData[(Convert.ToInt16(dataGot2[1]) - 1)].s_remark;

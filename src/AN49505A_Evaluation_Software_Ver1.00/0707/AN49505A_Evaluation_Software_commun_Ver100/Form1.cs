@@ -497,7 +497,7 @@ namespace BmsTester
                     AN49503Cmd[i].cStandby = inputData[i].b_Standby;
                     AN49503Cmd[i].cShutdown = inputData[i].b_Shutdown;
                     AN49503Cmd[i].cFetoff = inputData[i].b_Fetoff;
-                    AN49503Cmd[i].deviceAddr = HexTo1Byte(inputData[i].s_deviceAddr);
+                    AN49503Cmd[i].deviceAddr = Convert.ToByte(inputData[i].s_deviceAddr);
                     dataGetting1(AN49503Cmd[i].deviceAddr, i);
                 }
                 btnListCmd_Click(sender, e);
@@ -678,9 +678,9 @@ namespace BmsTester
                 nudDevAddress1.Maximum = Convert.ToInt16(HexTo1Byte(tbttlDev.Text));
                 for (int i = 0; i < nudCommand.Maximum; i++)
                 {
-                    if (Convert.ToInt16(HexTo1Byte(inputData[i].s_deviceAddr)) > Convert.ToInt16(HexTo1Byte(tbttlDev.Text)))
+                    if (Convert.ToInt16(inputData[i].s_deviceAddr) > Convert.ToInt16(HexTo1Byte(tbttlDev.Text)))
                     {
-                        tbttlDev.Text = inputData[i].s_deviceAddr;
+                        tbttlDev.Text = Convert.ToInt16(inputData[i].s_deviceAddr).ToString("X");
                         nudDevAddr.Maximum = Convert.ToInt16(inputData[i].s_deviceAddr);
                         nudDevAddress1.Maximum = Convert.ToInt16(inputData[i].s_deviceAddr);
                         tbLog.AppendText("Device Address must not less than devices command!\n");

@@ -129,7 +129,7 @@ namespace BmsTester
         private void tbttlDev_TextChanged(object sender, EventArgs e)
         {
             short totalDevices;
-            if (!short.TryParse(tbttlDev.Text, out totalDevices))
+            if (!short.TryParse(tbttlDev.Text, System.Globalization.NumberStyles.HexNumber, null, out totalDevices))
                 return;
 
             nudDevAddr.Maximum = totalDevices;

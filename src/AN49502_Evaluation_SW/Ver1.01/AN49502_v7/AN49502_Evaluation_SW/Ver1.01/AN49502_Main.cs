@@ -405,7 +405,7 @@ namespace BmsTester
             AN49503Cmd[cmdNum].cStandby = inputData[cmdNum].b_Standby;
             AN49503Cmd[cmdNum].cShutdown = inputData[cmdNum].b_Shutdown;
             AN49503Cmd[cmdNum].cFetoff = inputData[cmdNum].b_Fetoff;
-            AN49503Cmd[cmdNum].deviceAddr = HexTo1Byte(inputData[cmdNum].s_deviceAddr);
+            AN49503Cmd[cmdNum].deviceAddr = Convert.ToByte(inputData[cmdNum].s_deviceAddr);
 
             dataGetting1(AN49503Cmd[cmdNum].deviceAddr, cmdNum);
 
@@ -630,7 +630,7 @@ namespace BmsTester
                     AN49503Cmd[cmdNum].cStandby = inputData[cmdNum].b_Standby;
                     AN49503Cmd[cmdNum].cShutdown = inputData[cmdNum].b_Shutdown;
                     AN49503Cmd[cmdNum].cFetoff = inputData[cmdNum].b_Fetoff;
-                    AN49503Cmd[cmdNum].deviceAddr = HexTo1Byte(inputData[cmdNum].s_deviceAddr);
+                    AN49503Cmd[cmdNum].deviceAddr = Convert.ToByte(inputData[cmdNum].s_deviceAddr);
 
 
                     dataGetting1(AN49503Cmd[cmdNum].deviceAddr, cmdNum);
@@ -706,7 +706,7 @@ namespace BmsTester
 
 
             byte[] midd = new byte[1];
-            manual_Write1(0, 1, 0, true, 0x00, 1, 0, Convert.ToByte(tbttlDev.Text), "Initialize the devices address : ", ref midd);
+            manual_Write1(0, 1, 0, true, 0x00, 1, 0, HexTo1Byte(tbttlDev.Text), "Initialize the devices address : ", ref midd);
 
             tbLog.AppendText("-----------------------------------------------------------------------\n");
         }

@@ -55,7 +55,7 @@ namespace BmsTester{
         private void CRCClick(string devAddr, Boolean write, string regAddr, string dataWrite, string readSize, ref string dataCRC) { 
             byte[] data;
             byte temp;
-            byte d_CRC = HexTo1Byte("0" + devAddr);
+            byte d_CRC = Convert.ToByte(devAddr);
             if (write) {
                 data = new byte[4];
                 data[0] = (byte)(d_CRC | 0xE0);  
