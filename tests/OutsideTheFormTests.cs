@@ -15,7 +15,7 @@ namespace BmsTester.Tests
                 Ui.Run(form =>
                 {
                     File.WriteAllLines(Path.Combine(dir, "seq.scw"), new[] { "date", "write then read", "1 2 C False False True 0.5",
-                        "False False False True 0F 1 1 07 1234 12", "write 0x1234", "False True False False 0F 1 1 07 0000 12", "read it back" });
+                        "False False False True 0F 1 1 07 1234 12", "write 0x1234", "False True True False 0F 1 1 07 0000 12", "read it back" });
                     form.Get<TabControl>("tabControl1").SelectedIndex = 1;
                     Application.DoEvents();
                     Assert.Equal(new[] { "seq" }, form.Get<ListBox>("listBox1").Items.Cast<string>());
@@ -26,6 +26,7 @@ namespace BmsTester.Tests
                         new[] { form.Box("tbRegAddr1"), form.Box("tbDataCRC1"), form.Box("tbRemark"), form.Box("tbSetting") });
                     Assert.Equal(12, form.Get<NumericUpDown>("nudDevAddress1").Value);
                     Assert.True(form.Get<CheckBox>("cbStandby1").Checked);
+                    Assert.True(form.Get<CheckBox>("cbShutdown1").Checked);
 
                     form.Press("btnRunComm");
                     Ui.WaitFor(() => form.Log().Contains("Task Completed..."));

@@ -110,6 +110,7 @@ namespace BmsTester.Tests
                     form.Get<RadioButton>("rbRead1").Checked = true;
                     form.Get<NumericUpDown>("nudDevAddress1").Value = 12;
                     form.Set("tbRegAddr1", "12"); form.Set("tbReadSize1", "4"); form.Set("tbRemark", "second");
+                    form.Get<CheckBox>("cbShutdown1").Checked = true;
                     Ui.AnswerFileDialog(Path.Combine(dir, "saved.scw"));
                     form.Press("btnSaveSetting");
                 });
@@ -131,6 +132,7 @@ namespace BmsTester.Tests
                     Assert.Equal(new[] { "07", "1234", "first" }, new[] { form.Box("tbRegAddr1"), form.Box("tbDataWrite1"), form.Box("tbRemark") });
                     command.Value = 2;
                     Assert.Equal(12, form.Get<NumericUpDown>("nudDevAddress1").Value);
+                    Assert.True(form.Get<CheckBox>("cbShutdown1").Checked);
                     form.Get<RadioButton>("rb400kHz").Checked = true;
                 });
             });

@@ -352,6 +352,8 @@ namespace BmsTester
 
             nudDevAddress1.Maximum = (decimal)Convert.ToInt16(HexTo1Byte(tbttlDev.Text));
             nudDevAddress1.Value = Convert.ToInt16(inputData[(Convert.ToInt16(dataGot2[1]) - 1)].s_deviceAddr);
+            cbFetoff1.Checked = inputData[(Convert.ToInt16(dataGot2[1]) - 1)].b_Fetoff;
+            cbShutdown1.Checked = inputData[(Convert.ToInt16(dataGot2[1]) - 1)].b_Shutdown;
 
             tbRemark.Text = inputData[(Convert.ToInt16(dataGot2[1]) - 1)].s_remark;
 

@@ -78,6 +78,8 @@ namespace BmsTester
                 }
                 else rbRead1.Checked = true;
                 nudDevAddress1.Value = Convert.ToInt16(inputData[Convert.ToInt16(word[1]) - 1].s_deviceAddr);
+                cbFetoff1.Checked = inputData[Convert.ToInt16(word[1]) - 1].b_Fetoff;
+                cbShutdown1.Checked = inputData[Convert.ToInt16(word[1]) - 1].b_Shutdown;
 
                 if (inputData[Convert.ToInt16(word[1]) - 1].b_Standby)
                 {
