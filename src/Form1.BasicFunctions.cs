@@ -531,10 +531,10 @@ namespace BmsTester
                 outTimeCrcAlarmSDO[0, i, 4] = 0;
 
 
-            if (((statusOUT404 & 16) == 0) && AN49503Cmd[i].cStandby)
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, true, ref statusOUT404);
+            if (((statusOUT404 & FtdiSpiBus.GPIO_STB) == 0) && AN49503Cmd[i].cStandby)
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref statusOUT404);
             else if (((statusOUT404 | (239)) == 255) && (!AN49503Cmd[i].cStandby))
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, false, ref statusOUT404);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref statusOUT404);
 
             if (!AN49503Cmd[i].write)
             {

@@ -505,11 +505,11 @@ namespace BmsTester{
             FtdiSpiBus.OutputBuffer[FtdiSpiBus.dwNumBytesToSend++] = 0x86;
 
             if (rb400kHz.Checked) {
-                FtdiSpiBus.OutputBuffer[FtdiSpiBus.dwNumBytesToSend++] = 0xFF;
+                FtdiSpiBus.OutputBuffer[FtdiSpiBus.dwNumBytesToSend++] = FtdiSpiBus.CLK400K;
                 is400kHz = true;
             }
             else {
-                FtdiSpiBus.OutputBuffer[FtdiSpiBus.dwNumBytesToSend++] = 0x1D;
+                FtdiSpiBus.OutputBuffer[FtdiSpiBus.dwNumBytesToSend++] = FtdiSpiBus.CLK1000K;
                 is400kHz = false;
             }
 

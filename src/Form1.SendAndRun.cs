@@ -500,10 +500,10 @@ namespace BmsTester
             #endregion
 
             // Standby Control Signal
-            if ((regStatus & 0x10) == 0 && AN49503Cmd[cmdNum].cStandby)
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, true, ref regStatus); // standby ON
+            if ((regStatus & FtdiSpiBus.GPIO_STB) == 0 && AN49503Cmd[cmdNum].cStandby)
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref regStatus); // standby ON
             else if ((regStatus | 0xef) == 0xff && AN49503Cmd[cmdNum].cStandby == false)
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, false, ref regStatus); // standby OFF
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref regStatus); // standby OFF
 
             if (outTimeCrcAlarmSDO[0, cmdNum, 3] == 1)
             {
@@ -805,15 +805,15 @@ namespace BmsTester
             byte regStatus = 0;
             tbLog.AppendText("-----------------------------------------------------------------------\n");
             FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref regStatus); // Standby Control Signal
-            if ((regStatus & 0x10) == 0)
+            if ((regStatus & FtdiSpiBus.GPIO_STB) == 0)
             {
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, true, ref regStatus);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref regStatus);
                 tbLog.AppendText("Stanby OFF -> ON\n");
                 tbLog.AppendText("\n");
             }
             else if ((regStatus | 0xef) == 0xff)
             {
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 16, false, ref regStatus);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref regStatus);
                 tbLog.AppendText("Stanby ON -> OFF\n");
                 tbLog.AppendText("\n");
             }

@@ -100,10 +100,10 @@ namespace BmsTester
             tbLog.AppendText("----------------------------------------------" + "\n");
             FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref myReceiveData1_1);
 
-            if ((myReceiveData1_1 & (0x10)) == 0) //STB = LO
+            if ((myReceiveData1_1 & FtdiSpiBus.GPIO_STB) == 0) //STB = LO
             {
 
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 0x10, true, ref myReceiveData1_1);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref myReceiveData1_1);
                 tbLog.AppendText("Stanby OFF -> ON" + "\n");
                 tbLog.AppendText("" + "\n");
 
@@ -111,7 +111,7 @@ namespace BmsTester
             else if ((myReceiveData1_1 | (0xEF)) == 0xFF)
             {
 
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, 0x10, false, ref myReceiveData1_1);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref myReceiveData1_1);
                 tbLog.AppendText("Stanby ON -> OFF" + "\n");
                 tbLog.AppendText("" + "\n");
 

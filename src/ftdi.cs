@@ -772,7 +772,7 @@ namespace BmsTester
                 // Set low byte pins low, direction 0x1B
                 OutputBuffer[dwNumBytesToSend++] = 0x80;  //Command to set directly data bus
                 OutputBuffer[dwNumBytesToSend++] = 0x00;
-                OutputBuffer[dwNumBytesToSend++] = 0x1B;
+                OutputBuffer[dwNumBytesToSend++] = GPIO_SET;
                 // Set high byte pins low, all inputs
                 OutputBuffer[dwNumBytesToSend++] = 0x82;  //Command to set directly cbus
                 OutputBuffer[dwNumBytesToSend++] = 0x00;
