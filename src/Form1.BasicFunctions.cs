@@ -241,11 +241,11 @@ namespace BmsTester
 
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            String strDir = Convert.ToString(Directory.GetCurrentDirectory());
+            String strDir = Directory.GetCurrentDirectory();
             String[] FileEntries = Directory.GetFiles(strDir, "*.scw");
 
-            int i, iND;
-            String strS;
+            int i, len;
+            String fileName;
 
             int nEntry = FileEntries.Length;
 
@@ -253,9 +253,9 @@ namespace BmsTester
 
             for (i = 0; i < nEntry; i++)
             {
-                strS = FileEntries[i].Remove(0, strDir.Length + 1);
-                iND = strS.Length;
-                listBox1.Items.Add(strS.Remove(iND - 4, 4));
+                fileName = FileEntries[i].Remove(0, strDir.Length + 1);
+                len = fileName.Length;
+                listBox1.Items.Add(fileName.Remove(len - 4, 4));
             }
 
             if (this.listBox1.Items.Count > 0)
@@ -295,11 +295,11 @@ namespace BmsTester
         private void btnLoad_Click(object sender, EventArgs e)
         {
             char[] delim1 = { ' ', ',', ':', '\t' };
-            String strDir = Convert.ToString(Directory.GetCurrentDirectory());
+            String strDir = Directory.GetCurrentDirectory();
             String fileName;
-            String strTestType = Path.DirectorySeparatorChar.ToString();
+            String strSeparator = Path.DirectorySeparatorChar.ToString();
 
-            fileName = strDir + strTestType + this.listBox1.SelectedItem.ToString() + ".scw";
+            fileName = strDir + strSeparator + this.listBox1.SelectedItem.ToString() + ".scw";
             String[] dataGot = File.ReadAllLines(fileName);
 
             dataMaxNow = (dataGot.Length - 3) / 2 - 1;
@@ -483,7 +483,7 @@ namespace BmsTester
             }
 
 
-            Byte statusOUT404 = 0x00;
+            Byte regStatus = 0x00;
 
             int j1;
             tbLog.Text = "";
@@ -493,7 +493,7 @@ namespace BmsTester
             if (!AN49503Cmd[i].write)
             {
                 tempData = new Byte[AN49503Cmd[i].readSize * 2 + 1];
-                FtdiSpiBus.SPI_Read1(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, AN49503Cmd[i].readSize, ref tempData, ref statusOUT404);
+                FtdiSpiBus.SPI_Read1(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, AN49503Cmd[i].readSize, ref tempData, ref regStatus);
 
                 for (j1 = 0; j1 < (AN49503Cmd[i].readSize * 2 - 1); j1 = j1 + 2)
                 {
@@ -505,25 +505,25 @@ namespace BmsTester
             }
             else
             {
-                FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, ref statusOUT404);
+                FtdiSpiBus.SPI_Write(FtdiSpiBus.myFtdiDevice, AN49503Cmd[i].command, ref regStatus);
 
             }
 
-            if ((statusOUT404 & 128) == 0)
+            if ((regStatus & 128) == 0)
             {
                 outTimeCrcAlarmSDO[0, i, 2] = 1;
             }
             else
                 outTimeCrcAlarmSDO[0, i, 2] = 0;
 
-            if ((statusOUT404 & 32) == 0)
+            if ((regStatus & 32) == 0)
             {
                 outTimeCrcAlarmSDO[0, i, 3] = 1;
             }
             else
                 outTimeCrcAlarmSDO[0, i, 3] = 0;
 
-            if ((statusOUT404 & 64) == 0)
+            if ((regStatus & 64) == 0)
             {
                 outTimeCrcAlarmSDO[0, i, 4] = 1;
             }
@@ -531,10 +531,10 @@ namespace BmsTester
                 outTimeCrcAlarmSDO[0, i, 4] = 0;
 
 
-            if (((statusOUT404 & FtdiSpiBus.GPIO_STB) == 0) && AN49503Cmd[i].cStandby)
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref statusOUT404);
-            else if (((statusOUT404 | (239)) == 255) && (!AN49503Cmd[i].cStandby))
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref statusOUT404);
+            if (((regStatus & FtdiSpiBus.GPIO_STB) == 0) && AN49503Cmd[i].cStandby)
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref regStatus);
+            else if (((regStatus | (239)) == 255) && (!AN49503Cmd[i].cStandby))
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref regStatus);
 
             if (!AN49503Cmd[i].write)
             {

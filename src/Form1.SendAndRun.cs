@@ -707,8 +707,8 @@ namespace BmsTester
 
 
 
-            byte[] midd = new byte[1];
-            manual_Write1(0, 1, 0, true, 0x00, 1, 0, HexTo1Byte(tbttlDev.Text), "Initialize the devices address : ", ref midd);
+            byte[] dataReadout = new byte[1];
+            manual_Write1(0, 1, 0, true, 0x00, 1, 0, HexTo1Byte(tbttlDev.Text), "Initialize the devices address : ", ref dataReadout);
 
             tbLog.AppendText("-----------------------------------------------------------------------\n");
         }
@@ -717,8 +717,8 @@ namespace BmsTester
         {
             tbLog.AppendText("-----------------------------------------------------------------------\n");
 
-            byte[] midd = new byte[3];
-            manual_Write1(0, 1, 0, true, 0x02, 1, 0, 0x06, "Turn Watchdog ON :", ref midd);
+            byte[] dataReadout = new byte[3];
+            manual_Write1(0, 1, 0, true, 0x02, 1, 0, 0x06, "Turn Watchdog ON :", ref dataReadout);
             tbLog.AppendText("-----------------------------------------------------------------------\n");
 
         }
@@ -733,33 +733,31 @@ namespace BmsTester
             tbLog.AppendText("-----------------------------------------------------------------------\n");
             tbSetting.Text = "Set cell balance";
 
-            byte[] midd;
             byte[] data_byte = new byte[2];
 
-            midd = data_byte;
-            if (cbCB1.Checked) midd[0] |= 0x01;
-            else midd[0] &= 0xfe;
-            if (cbCB2.Checked) midd[0] |= 0x02;
-            else midd[0] &= 0xfd;
-            if (cbCB3.Checked) midd[0] |= 0x04;
-            else midd[0] &= 0xfb;
-            if (cbCB4.Checked) midd[0] |= 0x08;
-            else midd[0] &= 0xf7;
-            if (cbCB5.Checked) midd[0] |= 0x10;
-            else midd[0] &= 0xef;
-            if (cbCB6.Checked) midd[0] |= 0x20;
-            else midd[0] &= 0xdf;
-            if (cbCB7.Checked) midd[0] |= 0x40;
-            else midd[0] &= 0xbf;
-            if (cbCB8.Checked) midd[0] |= 0x80;
-            else midd[0] &= 0x7f;
-            if (cbCB9.Checked) midd[1] |= 0x01;
-            else midd[1] &= 0xfe;
-            if (cbCB10.Checked) midd[1] |= 0x02;
-            else midd[1] &= 0xfd;
+            if (cbCB1.Checked) data_byte[0] |= 0x01;
+            else data_byte[0] &= 0xfe;
+            if (cbCB2.Checked) data_byte[0] |= 0x02;
+            else data_byte[0] &= 0xfd;
+            if (cbCB3.Checked) data_byte[0] |= 0x04;
+            else data_byte[0] &= 0xfb;
+            if (cbCB4.Checked) data_byte[0] |= 0x08;
+            else data_byte[0] &= 0xf7;
+            if (cbCB5.Checked) data_byte[0] |= 0x10;
+            else data_byte[0] &= 0xef;
+            if (cbCB6.Checked) data_byte[0] |= 0x20;
+            else data_byte[0] &= 0xdf;
+            if (cbCB7.Checked) data_byte[0] |= 0x40;
+            else data_byte[0] &= 0xbf;
+            if (cbCB8.Checked) data_byte[0] |= 0x80;
+            else data_byte[0] &= 0x7f;
+            if (cbCB9.Checked) data_byte[1] |= 0x01;
+            else data_byte[1] &= 0xfe;
+            if (cbCB10.Checked) data_byte[1] |= 0x02;
+            else data_byte[1] &= 0xfd;
 
-            midd = new byte[3];
-            manual_Write1(Convert.ToInt16(nudDevAddr.Value), 1, 0, true, 0x07, 1, data_byte[1], data_byte[0], "Turn CB ON :", ref midd);
+            byte[] dataReadout = new byte[3];
+            manual_Write1(Convert.ToInt16(nudDevAddr.Value), 1, 0, true, 0x07, 1, data_byte[1], data_byte[0], "Turn CB ON :", ref dataReadout);
             tbLog.AppendText("-----------------------------------------------------------------------\n");
         }
 
@@ -768,9 +766,9 @@ namespace BmsTester
             tbLog.AppendText("-----------------------------------------------------------------------\n");
             tbSetting.Text = "Turn OFF cell balance";
 
-            byte[] midd = new byte[3];
+            byte[] dataReadout = new byte[3];
 
-            manual_Write1(0, 1, 0, true, 0x07, 1, 0, 0, "Turn CB OFF :", ref midd);
+            manual_Write1(0, 1, 0, true, 0x07, 1, 0, 0, "Turn CB OFF :", ref dataReadout);
 
 
             tbLog.AppendText("-----------------------------------------------------------------------\n");
@@ -792,9 +790,9 @@ namespace BmsTester
         private void button8_Click(object sender, EventArgs e)
         {
             tbLog.AppendText("-----------------------------------------------------------------------\n");
-            byte[] midd = new byte[3];
+            byte[] dataReadout = new byte[3];
             tbSetting.Text = "Reset by register";
-            manual_Write1(0, 1, 0, true, 0x01, 1, 0, 0xbc, "Reset IC :", ref midd);
+            manual_Write1(0, 1, 0, true, 0x01, 1, 0, 0xbc, "Reset IC :", ref dataReadout);
 
             tbLog.AppendText("-----------------------------------------------------------------------\n");
 
@@ -863,30 +861,30 @@ namespace BmsTester
         private void btnReadRes_Click(object sender, EventArgs e)
         {
             tbLog.AppendText("-----------------------------------------------------------------------\n");
-            byte[] midd = new byte[3];
+            byte[] dataReadout = new byte[3];
 
             tbSetting.Text = "Latch and read data register.";
 
-            manual_Write1(0, 10, 0, true, 0x08, 1, 0x73, 0xff, "Select TMONI1~2 and all cell :", ref midd);
-            manual_Write1(0, 1, 1, true, 0x02, 1, 0, 0x82, "Latch result :", ref midd);
-            byte[] midd1 = new byte[25];
+            manual_Write1(0, 10, 0, true, 0x08, 1, 0x73, 0xff, "Select TMONI1~2 and all cell :", ref dataReadout);
+            manual_Write1(0, 1, 1, true, 0x02, 1, 0, 0x82, "Latch result :", ref dataReadout);
+            byte[] registerData = new byte[25];
             int m = 0;
             for (m = 0; m < Convert.ToInt16(nudDevAddress1.Maximum); m++)
             {
                 tbLog.AppendText("\n"); tbLog.AppendText("Device " + (m + 1) + " :\n"); tbLog.AppendText("\n");
-                manual_Write1(m + 1, 10, 2 + m, false, 0x12, 12, 0, 0, "SPI Command to read result :", ref midd1);
+                manual_Write1(m + 1, 10, 2 + m, false, 0x12, 12, 0, 0, "SPI Command to read result :", ref registerData);
 
                 double v;
                 for (int n = 0; n < 23; n += 2)
                 {
                     short xVoltage;
-                    byte p = midd1[n];
+                    byte p = registerData[n];
                     if ((byte)(p & 0x20) == 0x20)
                     {
                         p |= 192;
                     }
 
-                    byte q = midd1[n + 1];
+                    byte q = registerData[n + 1];
                     xVoltage = (short)((short)(p << 8) | q);
                     v = (double)(xVoltage * 0.00030517578 + 2.5);
 
@@ -901,9 +899,9 @@ namespace BmsTester
         private void btnShutdown_Click(object sender, EventArgs e)
         {
             tbLog.AppendText("-----------------------------------------------------------------------\n");
-            byte[] midd = new byte[3];
+            byte[] dataReadout = new byte[3];
             tbSetting.Text = "Shutdown by register";
-            manual_Write1(0, 1, 0, true, 0x01, 1, 0, 0x7c, "Shutdown :", ref midd);
+            manual_Write1(0, 1, 0, true, 0x01, 1, 0, 0x7c, "Shutdown :", ref dataReadout);
 
             tbLog.AppendText("-----------------------------------------------------------------------\n");
         }

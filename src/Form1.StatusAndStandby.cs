@@ -11,9 +11,8 @@ namespace BmsTester
         {
             tbLog.AppendText("-----------------------------------------------------------------------" + "\n");
 
-            byte myReceiveData00 = 0;
-            byte[] myReceiveData01 = new byte[5];
-            byte[] myReceiveData02 = new byte[5];
+            byte regStatus = 0;
+            byte[] statusData = new byte[5];
  
             int ic = 0;
 
@@ -26,49 +25,49 @@ namespace BmsTester
                 tbLog.AppendText("Device " + (ic + 1) + " :" + "\n");
                 tbLog.AppendText("" + "\n");
 
-                manual_Write1((ic + 1), 0x0A, ic, false, 0x10, 2, 0, 0, "Read Status :", ref myReceiveData02);
+                manual_Write1((ic + 1), 0x0A, ic, false, 0x10, 2, 0, 0, "Read Status :", ref statusData);
 
                 for (int i = 0; i < 3; i += 2)
                 {
-                    tbLog.AppendText("Register " + "1" + "" + (i / 2) + " = 0x" + myReceiveData02[i].ToString("X2") + myReceiveData02[i + 1].ToString("X2") + "\n");
+                    tbLog.AppendText("Register " + "1" + "" + (i / 2) + " = 0x" + statusData[i].ToString("X2") + statusData[i + 1].ToString("X2") + "\n");
                 }
 
 
-                tbLog.AppendText("MUX_FAIL = " + Convert.ToString(myReceiveData02[0] >> 4) +" " + "\n");
+                tbLog.AppendText("MUX_FAIL = " + Convert.ToString(statusData[0] >> 4) +" " + "\n");
 
-                if ((myReceiveData02[1] & (0x40)) == (0x40))
+                if ((statusData[1] & (0x40)) == (0x40))
                     tbLog.AppendText("Preamble = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("Preamble = 0 (Normal)" + " " + "\n");
 
 
-                if ((myReceiveData02[1] & (0x20)) == (0x20))
+                if ((statusData[1] & (0x20)) == (0x20))
                     tbLog.AppendText("Period = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("Period = 0 (Normal)" + " " + "\n");
 
 
 
-                if ((myReceiveData02[1] & (0x10)) == (0x10))
+                if ((statusData[1] & (0x10)) == (0x10))
                     tbLog.AppendText("Daisy Chain CRC Error = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("Daisy Chain CRC Error = 0 (Normal)" + " " + "\n");
 
 
 
-                if ((myReceiveData02[1] & (0x08)) == (0x08))
+                if ((statusData[1] & (0x08)) == (0x08))
                     tbLog.AppendText("TEST Pin = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("TEST Pin = LO (Normal)" + " " + "\n");
 
 
 
 
-                if ((myReceiveData02[1] & (0x02)) == (0x02))
+                if ((statusData[1] & (0x02)) == (0x02))
                     tbLog.AppendText("SPI Error = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("SPI Error = 0 (Normal)" + " " + "\n");
 
-                if ((myReceiveData02[3] & (0x80)) == (0x80))
+                if ((statusData[3] & (0x80)) == (0x80))
                     tbLog.AppendText("OV Detection = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("OV Detection = 0 (Normal)" + " " + "\n");
 
-                if ((myReceiveData02[3] & (0x40)) == (0x40))
+                if ((statusData[3] & (0x40)) == (0x40))
                     tbLog.AppendText("UV Detection = 1 (Error)" + " " + "\n");
                 else tbLog.AppendText("UV Detection = 0 (Normal)" + " " + "\n");
 
@@ -76,13 +75,13 @@ namespace BmsTester
 
             }
 
-            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref myReceiveData00);
+            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref regStatus);
 
-            if ((myReceiveData00 & (0x40)) == (0x40))
+            if ((regStatus & (0x40)) == (0x40))
                 tbLog.AppendText("NBUSY LINE = HI" + "\n");
             else tbLog.AppendText("NBUSY LINE = LO" + "\n");
 
-            if ((myReceiveData00 & (0x20)) == (0x20))
+            if ((regStatus & (0x20)) == (0x20))
                 tbLog.AppendText("NFAULT LINE = HI" + "\n");
             else tbLog.AppendText("NFAULT LINE = LO" + "\n");
 
@@ -95,23 +94,23 @@ namespace BmsTester
 
         private void btnSTB_Click(object sender, EventArgs e)
         {
-            byte myReceiveData1_1 = 0;
+            byte regStatus = 0;
 
             tbLog.AppendText("----------------------------------------------" + "\n");
-            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref myReceiveData1_1);
+            FtdiSpiBus.readGPIOLowByte(FtdiSpiBus.myFtdiDevice, ref regStatus);
 
-            if ((myReceiveData1_1 & FtdiSpiBus.GPIO_STB) == 0) //STB = LO
+            if ((regStatus & FtdiSpiBus.GPIO_STB) == 0) //STB = LO
             {
 
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref myReceiveData1_1);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, true, ref regStatus);
                 tbLog.AppendText("Stanby OFF -> ON" + "\n");
                 tbLog.AppendText("" + "\n");
 
             }
-            else if ((myReceiveData1_1 | (0xEF)) == 0xFF)
+            else if ((regStatus | (0xEF)) == 0xFF)
             {
 
-                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref myReceiveData1_1);
+                FtdiSpiBus.setGPIOLowByte(FtdiSpiBus.myFtdiDevice, FtdiSpiBus.GPIO_STB, false, ref regStatus);
                 tbLog.AppendText("Stanby ON -> OFF" + "\n");
                 tbLog.AppendText("" + "\n");
 

@@ -232,17 +232,17 @@ namespace BmsTester
             //set device number End
             
             //load file in current working directory
-            string path = Convert.ToString(Directory.GetCurrentDirectory());
+            string path = Directory.GetCurrentDirectory();
             string[] filePaths = Directory.GetFiles(path, "*.scw");
             int items = filePaths.Length;
             listBox1.Items.Clear();
-            string fpk;
+            string fileName;
             for (int i = 0; i < items; i++)
             {
 
-                fpk = filePaths[i].Remove(0, path.Length + 1);
-                int len = fpk.Length;
-                listBox1.Items.Add(fpk.Remove(len - 4, 4));
+                fileName = filePaths[i].Remove(0, path.Length + 1);
+                int len = fileName.Length;
+                listBox1.Items.Add(fileName.Remove(len - 4, 4));
 
             }
             if (items != 0)
