@@ -350,7 +350,7 @@ namespace BmsTester
             else
                 this.rbRead1.Checked = true;
 
-            nudDevAddress1.Maximum = (decimal)Convert.ToInt16(HexTo1Byte(tbttlDev.Text));
+            nudDevAddress1.Maximum = HexTo1Byte(tbttlDev.Text);
             nudDevAddress1.Value = Convert.ToInt16(inputData[(Convert.ToInt16(dataGot2[1]) - 1)].s_deviceAddr);
             cbFetoff1.Checked = inputData[(Convert.ToInt16(dataGot2[1]) - 1)].b_Fetoff;
             cbShutdown1.Checked = inputData[(Convert.ToInt16(dataGot2[1]) - 1)].b_Shutdown;
@@ -459,8 +459,6 @@ namespace BmsTester
             tbLog.Text = "";
 
             int batchSize;
-
-            Byte devAddr = HexTo1Byte("0" + tbDevAddr1.Text);
 
             if (cbDataLoop.Checked)
                 batchSize = Convert.ToInt32(tbDataLoop.Text);
@@ -607,23 +605,19 @@ namespace BmsTester
         private bool manual_Write1(int devAddr, int sleep1, int commandO, bool write, Byte addrRW, int readS, byte wh, byte wl, String display, ref Byte[] dataReadout)
         {
             Byte[] command;
-            Byte crc;
 
             Byte statusR = 0x00;
 
-            Byte[] regA = new Byte[4] { 0x00, 0x00, 0x00, 0x00 };
-
-            Byte[] dataInput = new Byte[4];
+            Byte[] dataInput;
 
             int q;
 
             if (write)
             {
                 command = new Byte[5];
-                regA = new Byte[4];
 
-                command[0] = (byte)((Convert.ToByte(devAddr) | (byte)0xE0));
-                command[1] = (byte)((addrRW << 1) | (byte)0x40);
+                command[0] = (byte)(Convert.ToByte(devAddr) | 0xE0);
+                command[1] = (byte)((addrRW << 1) | 0x40);
                 command[2] = wh;
                 command[3] = wl;
 
@@ -632,9 +626,7 @@ namespace BmsTester
                             command[0], command[1] , command[2], command[3]
                          };
 
-                regA = dataInput;
-                crc = cal.CRC_Calc(regA);
-                command[4] = crc;
+                command[4] = cal.CRC_Calc(dataInput);
 
                 if (!cbCS.Checked)
                 {
@@ -658,16 +650,14 @@ namespace BmsTester
             {
                 command = new Byte[3];
 
-                command[0] = (byte)((Convert.ToByte(devAddr) | (byte)0xE0));
-                command[1] = (byte)((addrRW << 1) | (byte)0xC0);
+                command[0] = (byte)(Convert.ToByte(devAddr) | 0xE0);
+                command[1] = (byte)((addrRW << 1) | 0xC0);
                 dataInput = new Byte[2] 
                         { 
                             command[0], command[1]
                          };
 
-                regA = dataInput;
-                crc = cal.CRC_Calc(regA);
-                command[2] = crc;
+                command[2] = cal.CRC_Calc(dataInput);
 
                 dataReadout = new Byte[3];
 
@@ -697,17 +687,15 @@ namespace BmsTester
             {
                 command = new Byte[4];
 
-                command[0] = (byte)((Convert.ToByte(devAddr) | (byte)0xE0));
-                command[1] = (byte)((addrRW << 1) | (byte)0xC1);
+                command[0] = (byte)(Convert.ToByte(devAddr) | 0xE0);
+                command[1] = (byte)((addrRW << 1) | 0xC1);
                 command[2] = System.Convert.ToByte(readS - 1);
                 dataInput = new Byte[3] 
                         { 
                             command[0], command[1], command[2]
                          };
 
-                regA = dataInput;
-                crc = cal.CRC_Calc(regA);
-                command[3] = crc;
+                command[3] = cal.CRC_Calc(dataInput);
 
                 dataReadout = new Byte[readS * 2 + 1];
 
@@ -740,7 +728,7 @@ namespace BmsTester
             rb400kHz.Checked = true;
             if (write)
                 rbWrite1.Checked = true;
-            nudDevAddress1.Value = (decimal)Convert.ToInt16(devAddr);
+            nudDevAddress1.Value = devAddr;
 
 
             inputData[commandO].s_deviceAddr = Convert.ToString(nudDevAddress1.Value);
@@ -803,7 +791,7 @@ namespace BmsTester
                 btnDelete.Enabled = false;
 
             previousNUP = Convert.ToInt16(this.nudCommand.Maximum);
-            this.nudCommand.Value = (decimal)this.nudCommand.Maximum;
+            this.nudCommand.Value = this.nudCommand.Maximum;
 
             return true;
         }
@@ -863,8 +851,6 @@ namespace BmsTester
                 d4[k] = sw4.ElapsedTicks / (System.Diagnostics.Stopwatch.Frequency / (1000000L));
             }
 
-
-            int cw = 0;
         }
 
         private void btnFTDI2_Click(object sender, EventArgs e)
@@ -931,8 +917,6 @@ namespace BmsTester
                 d4[k] = sw4.ElapsedTicks / (System.Diagnostics.Stopwatch.Frequency / (1000000L));
             }
 
-
-            int cw = 0;
         }
 
         private void button1_Click_4(object sender, EventArgs e)
@@ -966,8 +950,6 @@ namespace BmsTester
                 d1[k] = sw.ElapsedTicks / (System.Diagnostics.Stopwatch.Frequency / (1000000L));
             }
 
-
-            int cw = 0;
         }
 
         private void button3_Click_1(object sender, EventArgs e)//Watchdog off

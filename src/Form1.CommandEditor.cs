@@ -40,7 +40,6 @@ namespace BmsTester{
                 data1[0] = (byte)(tempDevAddr | 0xE0);  
                 data1[1] = (byte)((HexTo1Byte(regAddr) << 1) | 0xC0);  
                 data1[2] = HexTo1Byte(dataCRC);
-                Array.Resize(ref data1, 3);
             }
             else {
                 data1 = new byte[4];
@@ -48,13 +47,11 @@ namespace BmsTester{
                 data1[1] = (byte)((HexTo1Byte(regAddr) << 1) | 0xC1);  
                 data1[2] = Convert.ToByte(Convert.ToUInt16(readSize) - 1);  
                 data1[3] = HexTo1Byte(dataCRC);  
-                Array.Resize(ref data1, 4);
             }
         }
 
         private void CRCClick(string devAddr, Boolean write, string regAddr, string dataWrite, string readSize, ref string dataCRC) { 
             byte[] data;
-            byte temp;
             byte d_CRC = Convert.ToByte(devAddr);
             if (write) {
                 data = new byte[4];
@@ -63,23 +60,20 @@ namespace BmsTester{
                 for (; dataWrite.Length < 3; dataWrite = "0" + dataWrite) ;
                 data[2] = HexToBytes(dataWrite)[0];  
                 data[3] = HexToBytes(dataWrite)[1];  
-                temp = cal.CRC_Calc(data);
-                dataCRC = temp.ToString("X2");
+                dataCRC = cal.CRC_Calc(data).ToString("X2");
             }
             else if (Convert.ToInt16(readSize) == 1) { //if read command
                 data = new byte[2];
                 data[0] = (byte)(d_CRC | 0xE0);  
                 data[1] = (byte)((HexTo1Byte(regAddr) << 1) | 0xC0);  
-                temp = cal.CRC_Calc(data);
-                dataCRC = temp.ToString("X2");
+                dataCRC = cal.CRC_Calc(data).ToString("X2");
             }
             else {
                 data = new byte[3];
                 data[0] = (byte)(d_CRC | 0xE0);  
                 data[1] = (byte)((HexTo1Byte(regAddr) << 1) | 0xC1);  
                 data[2] = Convert.ToByte(Convert.ToUInt16(readSize) - 1);  
-                temp = cal.CRC_Calc(data);
-                dataCRC = temp.ToString("X2");
+                dataCRC = cal.CRC_Calc(data).ToString("X2");
             }
         }
 

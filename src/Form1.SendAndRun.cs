@@ -109,15 +109,9 @@ namespace BmsTester
         // This event handler is where the time-consuming work is done.
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            byte bDevAdd;
             byte regStatus = 0;
 
             byte[] rep = new byte[128]; // command receive only Echo  （correct response）
-
-            /*  Set Chip Select address for devices*/
-
-            bDevAdd = HexTo1Byte("0" + tbDevAddr1.Text);
-
 
             /* Repeat Command */
             int loopCount; //  number of data loop
@@ -196,13 +190,13 @@ namespace BmsTester
                     else outTimeCrcAlarmSDO[loop, cmdNum, 2] = 0; // alarm
 
 
-                    if ((byte)(regStatus & 0x20) == 0) // received sdo - spi communication error
+                    if ((regStatus & 0x20) == 0) // received sdo - spi communication error
                     {
                         outTimeCrcAlarmSDO[loop, cmdNum, 3] = 1; // spicommerror
                     }
                     else outTimeCrcAlarmSDO[loop, cmdNum, 3] = 0; // sdo
 
-                    if ((byte)(regStatus & 0x40) == 0) // received busy
+                    if ((regStatus & 0x40) == 0) // received busy
                     {
                         outTimeCrcAlarmSDO[loop, cmdNum, 4] = 1; // busy
                     }
@@ -423,8 +417,6 @@ namespace BmsTester
             /* Repeat Command */
             int loopCount; //  number of data loop
 
-            byte bDevAdd = HexTo1Byte("0" + tbDevAddr1.Text);
-
             if (cbDataLoop.Checked) loopCount = Convert.ToInt32(tbDataLoop.Text);
             else loopCount = 1;
 
@@ -459,14 +451,7 @@ namespace BmsTester
             {
                 rep = new byte[AN49503Cmd[cmdNum].readSize * 2 + 1];//(read mode) receive rsize+1;
 
-                if (nudDevAddress1.Value == nudDevAddress1.Maximum)
-                {
-                    statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, AN49503Cmd[cmdNum].command, AN49503Cmd[cmdNum].readSize, ref rep, ref regStatus);
-                }
-                else
-                {
-                    statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, AN49503Cmd[cmdNum].command, AN49503Cmd[cmdNum].readSize, ref rep, ref regStatus);
-                }
+                statusRW = FtdiSpiBus.S_SPI_Read(FtdiSpiBus.myFtdiDevice, AN49503Cmd[cmdNum].command, AN49503Cmd[cmdNum].readSize, ref rep, ref regStatus);
                 for (int i = 0; i < AN49503Cmd[cmdNum].readSize * 2 - 1; i += 2)  // receive only data, don't include CRC byte
                 {
                     outResult[0, cmdNum][i] = rep[i];
@@ -486,13 +471,13 @@ namespace BmsTester
             else outTimeCrcAlarmSDO[0, cmdNum, 2] = 0; // alarm
 
 
-            if ((byte)(regStatus & 0x20) == 0) // received sdo - spi communication error
+            if ((regStatus & 0x20) == 0) // received sdo - spi communication error
             {
                 outTimeCrcAlarmSDO[0, cmdNum, 3] = 1; // spicommerror
             }
             else outTimeCrcAlarmSDO[0, cmdNum, 3] = 0; // sdo
 
-            if ((byte)(regStatus & 0x40) == 0) // received busy
+            if ((regStatus & 0x40) == 0) // received busy
             {
                 outTimeCrcAlarmSDO[0, cmdNum, 4] = 1; // busy
             }
@@ -531,14 +516,14 @@ namespace BmsTester
                         short xVoltage;
 
                         byte m = outResult[0, cmdNum][i];
-                        if ((byte)(m & 32) == 32)
+                        if ((m & 32) == 32)
                         {
                             m |= 192;
                         }
 
                         byte n = outResult[0, cmdNum][i + 1];
-                        xVoltage = (short)((short)(m << 8) | n);
-                        v = (double)(xVoltage * 0.00030517578 + 2.5);
+                        xVoltage = (short)((m << 8) | n);
+                        v = xVoltage * 0.00030517578 + 2.5;
 
                         tbLog.AppendText(" ( " + v.ToString("0.000") + "V )\n");
                     }
@@ -879,14 +864,14 @@ namespace BmsTester
                 {
                     short xVoltage;
                     byte p = registerData[n];
-                    if ((byte)(p & 0x20) == 0x20)
+                    if ((p & 0x20) == 0x20)
                     {
                         p |= 192;
                     }
 
                     byte q = registerData[n + 1];
-                    xVoltage = (short)((short)(p << 8) | q);
-                    v = (double)(xVoltage * 0.00030517578 + 2.5);
+                    xVoltage = (short)((p << 8) | q);
+                    v = xVoltage * 0.00030517578 + 2.5;
 
                     if (n < 19) tbLog.AppendText("Cell voltage " + (n + 2) / 2 + " ( " + v.ToString("0.000") + "V )\n");
                     else tbLog.AppendText("TMONI " + (n - 18) / 2 + " ( " + (v + 0.02).ToString("0.000") + "V )\n");
@@ -912,13 +897,9 @@ namespace BmsTester
         {
             string currentDirectory = Directory.GetCurrentDirectory();
             string path = Path.Combine(currentDirectory, "AN49503Aregmap.pdf");
-            Process openPDF;
-            Process Process1 = new Process();
-            Process1.StartInfo.FileName = "AcroRd32.exe";
-            Process1.StartInfo.Arguments = "\"" + path + "\"";
-
-
-            openPDF = Process1;
+            Process openPDF = new Process();
+            openPDF.StartInfo.FileName = "AcroRd32.exe";
+            openPDF.StartInfo.Arguments = "\"" + path + "\"";
             openPDF.Start();
         }
 

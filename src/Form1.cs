@@ -656,7 +656,7 @@ namespace BmsTester
             else
             {
                 tbDevAddr1.BackColor = System.Drawing.SystemColors.Window;
-                if (Convert.ToInt16(HexTo1Byte(tbDevAddr1.Text)) > Convert.ToInt16(HexTo1Byte(tbttlDev.Text)))
+                if (HexTo1Byte(tbDevAddr1.Text) > HexTo1Byte(tbttlDev.Text))
                 {
                     tbDevAddr1.Text = "1"; tbLog.AppendText("Device Address must not exceed total devices!\n");
                 }
@@ -674,11 +674,11 @@ namespace BmsTester
             }
             else
             {
-                nudDevAddr.Maximum = Convert.ToInt16(HexTo1Byte(tbttlDev.Text));
-                nudDevAddress1.Maximum = Convert.ToInt16(HexTo1Byte(tbttlDev.Text));
+                nudDevAddr.Maximum = HexTo1Byte(tbttlDev.Text);
+                nudDevAddress1.Maximum = HexTo1Byte(tbttlDev.Text);
                 for (int i = 0; i < nudCommand.Maximum; i++)
                 {
-                    if (Convert.ToInt16(inputData[i].s_deviceAddr) > Convert.ToInt16(HexTo1Byte(tbttlDev.Text)))
+                    if (Convert.ToInt16(inputData[i].s_deviceAddr) > HexTo1Byte(tbttlDev.Text))
                     {
                         tbttlDev.Text = Convert.ToInt16(inputData[i].s_deviceAddr).ToString("X");
                         nudDevAddr.Maximum = Convert.ToInt16(inputData[i].s_deviceAddr);
@@ -697,7 +697,7 @@ namespace BmsTester
             else
             {
                 tbDevAddr1.BackColor = System.Drawing.SystemColors.Window;
-                if (Convert.ToInt16(HexTo1Byte(tbDevAddr1.Text)) > Convert.ToInt16(HexTo1Byte(tbttlDev.Text)))
+                if (HexTo1Byte(tbDevAddr1.Text) > HexTo1Byte(tbttlDev.Text))
                 {
                     tbDevAddr1.Text = "1"; tbLog.AppendText("Device Address must not exceed total devices!\n");
                 }

@@ -152,7 +152,6 @@ namespace BmsTester
         //          3:  AN49502 SPI command affected, register data is not generated
         public static int S_SPI_Read(FTD2XX_NET.FTDI ftDevice, byte[] toWrite, int dataReadLength, ref byte[] dataReadOut, ref byte preGPIO)
         {
-            byte SPI_CR;
             int i=0;
             // Check if AN49502 is available
             int busy = Check_Busy(ftDevice, ref preGPIO,3);
@@ -164,11 +163,6 @@ namespace BmsTester
             {
                 return 2;
             }
-
-           
-           
-            // Check how many bytes to write
-            SPI_CR= Convert.ToByte(toWrite.Length - 1);
 
 
             preGPIO= (byte) (preGPIO & 0xF7); //CS Disable
