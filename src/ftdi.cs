@@ -23,7 +23,7 @@ namespace BmsTester
         public const byte SPI_BYTE_OUT = 0x10;
         public const byte SPI_BYTE_IN = 0x24;
         public const byte CLK1000K = 29;
-        public const byte CLK400K = 0xff;
+        public const byte CLK400K = 74;
         public const byte SPI_TEST = 0x34;
         public const byte GPIO_SET = 0x1b;
         public const byte GPIO_STB = 0x10;
@@ -747,7 +747,7 @@ namespace BmsTester
                 // Set clock divisor
                 OutputBuffer[dwNumBytesToSend++] = 0x86;
                 if (Form1.is400kHz)
-                    OutputBuffer[dwNumBytesToSend++] = CLK400K;  //29 for 1MHz, 0xFF for 400K
+                    OutputBuffer[dwNumBytesToSend++] = CLK400K;  //29 for 1MHz, 74 for 400K (60 MHz / ((1 + divisor) * 2))
                 else OutputBuffer[dwNumBytesToSend++] = CLK1000K;
                 OutputBuffer[dwNumBytesToSend++] = 0x00;
                 ftStatus = ftDevice.Write(OutputBuffer, dwNumBytesToSend, ref dwNumBytesSent);
