@@ -299,6 +299,7 @@ namespace BmsTester
             String fileName;
             String strSeparator = Path.DirectorySeparatorChar.ToString();
 
+            if (this.listBox1.SelectedItem == null) return;
             fileName = strDir + strSeparator + this.listBox1.SelectedItem.ToString() + ".scw";
             String[] dataGot = File.ReadAllLines(fileName);
 
@@ -381,6 +382,7 @@ namespace BmsTester
 
         private void btnRunCom_Click(object sender, EventArgs e)
         {
+            if (this.listBox1.SelectedItem == null) return;
             this.btnLoad_Click(sender, e);
             this.btnDataRun_Click(sender, e);
             this.listBox1.Focus();

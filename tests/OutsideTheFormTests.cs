@@ -14,10 +14,14 @@ namespace BmsTester.Tests
             {
                 Ui.Run(form =>
                 {
-                    File.WriteAllLines(Path.Combine(dir, "seq.scw"), new[] { "date", "write then read", "1 2 C False False True 0.5",
-                        "False False False True 0F 1 1 07 1234 12", "write 0x1234", "False True True False 0F 1 1 07 0000 12", "read it back" });
                     form.Get<TabControl>("tabControl1").SelectedIndex = 1;
                     Application.DoEvents();
+                    form.Press("btnLoad");
+                    form.Press("btnRunComm");
+                    Assert.DoesNotContain("Task", form.Log());
+                    File.WriteAllLines(Path.Combine(dir, "seq.scw"), new[] { "date", "write then read", "1 2 C False False True 0.5",
+                        "False False False True 0F 1 1 07 1234 12", "write 0x1234", "False True True False 0F 1 1 07 0000 12", "read it back" });
+                    form.Press("btnRefresh");
                     Assert.Equal(new[] { "seq" }, form.Get<ListBox>("listBox1").Items.Cast<string>());
                     form.Press("btnLoad");
                     Assert.Equal(2, form.Get<NumericUpDown>("nudCommand").Value);
