@@ -637,7 +637,7 @@ namespace BmsTester
                     tbCommand.AppendText("\n");
                     if (AN49503Cmd[cmdNum].cStandby) tbCommand.AppendText("Standby ON.\n");
                     else tbCommand.AppendText("Standby OFF.\n");
-                    if (tbDataWait1.Text == "") tbCommand.AppendText("Invalid delay time\n");
+                    if (inputData[cmdNum].s_waitTime == "") tbCommand.AppendText("Invalid delay time\n");
                     else tbCommand.AppendText("Wait " + inputData[cmdNum].s_waitTime + "0 ms\n");
                 }
             }

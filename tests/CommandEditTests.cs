@@ -94,13 +94,13 @@ namespace BmsTester.Tests
         {
             Ui.Run(form =>
             {
-                form.Set("tbRegAddr1", "07"); form.Set("tbDataWrite1", "1234"); form.Set("tbDataCRC1", "DC");
+                form.Set("tbRegAddr1", "07"); form.Set("tbDataWrite1", "1234"); form.Set("tbDataCRC1", "DC"); form.Set("tbDataWait1", "");
                 form.Press("btnAdd");
                 form.Get<RadioButton>("rbRead1").Checked = true;
                 form.Set("tbRegAddr1", "12"); form.Set("tbDataCRC1", "82"); form.Set("tbDataWait1", "3");
                 form.Press("btnListCmd");
                 string list = form.Box("tbCommand");
-                Assert.Contains("Command 1 : \n\n[W] Reg : 0x07 Data : 0x1234\nSPI Command : E1 4E 12 34 DC \nStandby OFF.\nWait 10 ms\n", list);
+                Assert.Contains("Command 1 : \n\n[W] Reg : 0x07 Data : 0x1234\nSPI Command : E1 4E 12 34 DC \nStandby OFF.\nInvalid delay time\n", list);
                 Assert.Contains("Command 2 : \n\n[R] Reg : 0x12  1 data\nSPI Command : E1 E4 82 \nStandby OFF.\nWait 30 ms\n", list);
 
                 form.Set("tbReadSize1", "200");
