@@ -114,10 +114,7 @@ namespace BmsTester
             byte[] rep = new byte[128]; // command receive only Echo  （correct response）
 
             /* Repeat Command */
-            int loopCount; //  number of data loop
-
-            if (cbDataLoop.Checked) loopCount = Convert.ToInt32(tbDataLoop.Text);
-            else loopCount = 1;
+            int loopCount = (int)e.Argument; //  number of data loop, read from the form by btnDataRun_Click
 
             Stopwatch stopWatchTime = new Stopwatch();
             stopWatchTime.Start();

@@ -514,7 +514,7 @@ namespace BmsTester
                 btnPaste.Enabled = false;
                 btnSend.Enabled = false;
                 btnInsert.Enabled = false;
-                backRun.RunWorkerAsync();
+                backRun.RunWorkerAsync(cbDataLoop.Checked ? Convert.ToInt32(tbDataLoop.Text) : 1);
             }
         }
 
