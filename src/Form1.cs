@@ -228,7 +228,7 @@ namespace BmsTester
             //Background Worker declare End
             
             //set device number Start
-            nudDevAddr.Maximum = Convert.ToInt16(tbttlDev.Text);
+            nudDevAddr.Maximum = HexTo1Byte(tbttlDev.Text);
             //set device number End
             
             //load file in current working directory
