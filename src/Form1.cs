@@ -260,7 +260,7 @@ namespace BmsTester
         }
         private void limit_KeyPress128(KeyPressEventArgs e)
         {
-            if ('0' <= e.KeyChar && e.KeyChar <= '8') { }
+            if ('0' <= e.KeyChar && e.KeyChar <= '9') { }
             else if ((int)e.KeyChar == 8) { }
             else e.Handled = true;
         }
